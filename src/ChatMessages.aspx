@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="FrontEnd_ChatMessages" %>
+<%@ Page Language="C#" Inherits="FrontEnd_ChatMessages" ContentType="text/plain" %>

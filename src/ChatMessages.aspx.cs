@@ -96,10 +96,15 @@ public class FrontEnd_ChatMessages : System.Web.UI.Page
                 else
                 {
                     strRes = "No record found";
+                    Page.Response.Write(strRes);
                 }
             }
             catch (Exception ex)
-            { FT.LogWriter.WriteLog("ChatMessages.aspx", "Page_Load", ex.ToString(), "FE"); }
+            {
+                FT.LogWriter.WriteLog("ChatMessages.aspx", "Page_Load", ex.ToString(), "FE");
+                Page.Response.StatusCode = 500;
+                return false;
+            }
         }
         return true;
     }

@@ -18,7 +18,8 @@ check() { # name, answer, expected
 }
 check 'two messages' "$(curl -s "$q&UserId=u1")" '1700000000~Hello~|1700000100~Price list sent~'
 check 'separators' "$(curl -s "$q&UserId=u1&colsep=,&rowsep=;")" '1700000000,Hello,;1700000100,Price list sent,'
-check 'no messages' "$(curl -s "$q&UserId=u2")" ''
+check 'plain text' "$(curl -s -o /dev/null -w '%{content_type}' "$q&UserId=u1")" 'text/plain'
+check 'no messages' "$(curl -s "$q&UserId=u2")" 'No record found'
 check 'param' "$(curl -s "$q&UserId=u1&param=1")" ''
 log=src/Log/FE.log
 size=$(stat -c %s $log 2>/dev/null || echo 0)
