@@ -64,7 +64,7 @@ public class FrontEnd_ChatMessages : System.Web.UI.Page
                 {
                     for (int i = 0; i < columns.Length; i++)
                     {
-                        dtNew.Columns.Add(columns[i].Trim().ToString());
+                        dtNew.Columns.Add(columns[i].Trim());
                     }
                 }
                 string connString = string.Empty;
@@ -86,10 +86,10 @@ public class FrontEnd_ChatMessages : System.Web.UI.Page
                         dtNew.Rows.Add(dr1);
                         for (int j = 0; j < columns.Length; j++)
                         {
-                            dtNew.Rows[i][columns[j].Trim().ToString()] = objds.Tables[0].Rows[i][columns[j].Trim().ToString()];
+                            dtNew.Rows[i][columns[j].Trim()] = objds.Tables[0].Rows[i][columns[j].Trim()];
                         }
                     }
-                    strRes = ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
+                    strRes = ProcessDataTable(dtNew, colsep, rowsep);
                     Page.Response.Write(strRes);
                     return true;
                 }
@@ -127,7 +127,7 @@ public class FrontEnd_ChatMessages : System.Web.UI.Page
                     builder.Append(dt.Rows[i][j].ToString()).Append(colsep);
                 }
             }
-            res = builder.ToString(0, builder.Length);
+            res = builder.ToString();
         }
         catch (Exception)
         {
