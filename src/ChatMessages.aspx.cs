@@ -67,14 +67,12 @@ public class FrontEnd_ChatMessages : System.Web.UI.Page
                         dtNew.Columns.Add(columns[i].Trim());
                     }
                 }
-                string connString = string.Empty;
                 SqlConnectionStringBuilder connBuilder = new SqlConnectionStringBuilder();
                 connBuilder.DataSource = DBIP;
                 connBuilder.InitialCatalog = DBName;
                 connBuilder.UserID = DBUID;
                 connBuilder.Password = DBPWD;
-                connString = connBuilder.ConnectionString;
-                Database db = DatabaseFactory.CreateDatabase(connString, true);
+                Database db = DatabaseFactory.CreateDatabase(connBuilder.ConnectionString, true);
                 // Execute the store procedure
                 DataSet objds = db.ExecuteDataSet("stp_LoadInternalChatMessages", UserId);
                 // Check datatable contents for null or 0 rows
